@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class TestSoundPlay : MonoBehaviour {
+
+    public void SoundPlay()
+    {
+        GetComponent<AudioSource>().Play();
+    }
+    
+}
