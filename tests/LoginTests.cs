@@ -40,3 +40,90 @@ public class LoginTests : App
     [Fact]
     public void ExitEndsTheApp() => Assert.False(app.Run("click Canvas/ExitButton appExit"));
 }
+
+public class LoginSceneTests : App
+{
+    const string Code = "Canvas/AccessCodePopup(Clone)/";
+    const string Rows = "Canvas/RapSound(Clone)/ScrollView/Content/RapSoundList(Clone)";
+
+    [Fact]
+    public void LoggedOutButtonsAskToLogIn()
+    {
+        foreach (var click in new[] { "AccessCode viewAssecCode", "BookList Book_List" })
+            Assert.Contains("InfoText \"로그인을 해주세요~\"", Do("click Canvas/BottomLeftButtons/" + click, "show"));
+        Assert.Contains("InfoText \"로그인을 해주세요~\"", Do("click Canvas/InfoPopup(Clone) Close", "click Canvas/InfoPopup(Clone) Close", "click Canvas/RapButton ListCall"));
+        var screen = Do("click Canvas/InfoPopup(Clone) Close", "click Canvas/CenterGroup/PlayButton Play", "wait 1");
+        Assert.Contains("InfoText \"로그인을 해주세요~\"", screen);
+        Assert.DoesNotContain("Day", screen);
+    }
+
+    [Fact]
+    public void AccessCodeRegistersABook()
+    {
+        LogIn();
+        Assert.Contains("Warning \"코드를 입력하세요.\"", Do("click Canvas/BottomLeftButtons/AccessCode viewAssecCode", "click " + Code + "Button Check"));
+        Assert.Contains("Warning \"존재하지 않는 코드입니다.\"", Do("type " + Code + "InputField NOPE", "click " + Code + "Button Check"));
+        var screen = Do("type " + Code + "InputField BOOK-2", "click " + Code + "Button Check");
+        Assert.DoesNotContain("AccessCodePopup", screen);
+        Assert.Contains("LogoutButton", screen);
+        // The new book is the last one and so the one in use.
+        screen = Do("click Canvas/LogoutButton logout");
+        LogIn();
+        screen = Play();
+        Assert.Contains("DayText \"1\"", screen);
+        Assert.DoesNotContain("FutureLevel", screen);
+    }
+
+    [Fact]
+    public void BookListShowsAndKeepsTheChoice()
+    {
+        LogIn();
+        var screen = Do("click Canvas/BottomLeftButtons/BookList Book_List");
+        Assert.Contains("BookName \"Fruit English 1\"", screen);
+        Assert.Contains("StartDateTime \"유효기간 " + System.DateTime.Today.ToString("yyyy-MM-dd") + "\"", screen);
+        Assert.Contains("EndDateTime \"~ " + System.DateTime.Today.AddDays(180).ToString("yyyy-MM-dd") + "\"", screen);
+        Assert.Contains("BookImage [image book1]", screen);
+        screen = Do("click Canvas/BookList(Clone)/ScrollView/Content/BookListSub(Clone)/Button Click");
+        Assert.DoesNotContain("BookList(Clone)", screen);
+        Assert.Contains("NowLevel(Clone)", Play());
+    }
+
+    [Fact]
+    public void RapSongsPlayStopAndShowTheirText()
+    {
+        LogIn();
+        var screen = Do("click Canvas/RapButton ListCall", "click " + Rows + "[0]/PlayButton PlayCall");
+        Assert.Contains("ItemText \"Banana Rap\"", screen);
+        Assert.Contains("RapSound(Clone) [sound rap1 playing]", screen);
+        Assert.Contains("BackgroundMusic [sound volume 0]", screen);
+        Assert.Contains("StopButton", screen);
+        screen = Do("click " + Rows + "[1]/PlayButton PlayCall");
+        Assert.Contains("RapSound(Clone) [sound rap2 playing]", screen);
+        Assert.Single(System.Text.RegularExpressions.Regex.Matches(screen, "StopButton"));
+        screen = Do("click " + Rows + "[1]/StopButton SoundStop", "click " + Rows + "[0]/TextButton TextCall");
+        Assert.Contains("RapSound(Clone) [sound rap2]", screen);
+        Assert.DoesNotContain("StopButton", screen);
+        Assert.Contains("InfoText \"Apple, apple, red and round.\\nApple, apple, on the ground.\"", screen);
+        screen = Do("click Canvas/InfoPopup(Clone) Close", "click Canvas/RapSound(Clone)/CloseButton BackMusic", "click Canvas/RapSound(Clone) Close");
+        Assert.Contains("BackgroundMusic [sound]", screen);
+    }
+
+    [Fact]
+    public void RapSongsOfABookWithoutSongsShowTheServersMessage()
+    {
+        LogIn();
+        Do("click Canvas/BottomLeftButtons/AccessCode viewAssecCode", "type " + Code + "InputField BOOK-2", "click " + Code + "Button Check", "click Canvas/LogoutButton logout");
+        LogIn();
+        Assert.Contains("InfoText \"등록된 랩 음원이 없습니다.\"", Do("click Canvas/RapButton ListCall"));
+    }
+}
+
+public class NoBookTests : App
+{
+    [Fact]
+    public void PlayWithoutABookShowsTheServersMessage()
+    {
+        LogIn("student2");
+        Assert.Contains("InfoText \"등록된 교재가 없습니다. 학습코드를 입력하세요.\"", Play());
+    }
+}

@@ -71,7 +71,7 @@ public class Host
                     InputField f => " [input: " + f.text + "]",
                     Toggle t => t.isOn ? " [on]" : " [off]",
                     Image i => " [image" + (i.sprite == null ? "" : " " + i.sprite.name) + (i.fillAmount != 1 ? " fill " + i.fillAmount : "") + (i.color.a <= 0 ? " clear" : "") + "]",
-                    AudioSource a => " [sound" + (a.clip == null ? "" : " " + a.clip.name) + (a.isPlaying ? " playing" : "") + "]",
+                    AudioSource a => " [sound" + (a.clip == null ? "" : " " + a.clip.name) + (a.isPlaying ? " playing" : "") + (a.volume != 1 ? " volume " + a.volume : "") + "]",
                     _ => "",
                 });
             text.AppendLine();
