@@ -169,7 +169,8 @@ public class BookList : MonoBehaviour {
 
 	/// <summary>
 	/// Reached through SendMessage from BookListBtn. bookCheck is 1 when the chosen book is the one
-	/// already in use, otherwise 0 with the chosen book's JSON kept in Common.book.
+	/// already in use, otherwise 0 with the chosen book's number kept in Common.BookID and its JSON
+	/// in Common.book.
 	/// </summary>
 	private void CheckBook(string BookID)
 	{
@@ -189,6 +190,7 @@ public class BookList : MonoBehaviour {
 				if (BookCode[i]["BookID"].ToString().Equals(BookID))
 				{
 					Common.book = BookCode[i];
+					Common.BookID = BookID;
 					
 					break;
 				}
