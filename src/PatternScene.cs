@@ -25,6 +25,7 @@ public class PatternScene : MonoBehaviour
         }
 
         else if (name.Equals("Level") || name.Equals("ContinueButton")) { // 현재 학습 판넬
+            Common.wrongNote = 0;
             StartCoroutine(getNowPattern("http://www.studyserver.example/app/get_content.php?MemberID=" + PlayerPrefs.GetString("MemberID")));
             Common.reviewCheck = 1;
         }
