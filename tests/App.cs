@@ -40,6 +40,17 @@ public abstract class App : IDisposable
 
     protected string Current() => Do("click Canvas/Day/Levels/Page1/NowLevel(Clone)/Level SceneChange", "wait 1");
 
+    // Logs in after that many lessons are done and opens the next one.
+    protected string Lesson(int done)
+    {
+        Done(done);
+        LogIn();
+        Play();
+        return Current();
+    }
+
+    protected static int Count(string screen, string text) => System.Text.RegularExpressions.Regex.Matches(screen, System.Text.RegularExpressions.Regex.Escape(text)).Count;
+
     // Scores the member's next lessons on the server as the lessons do, to start a test further on.
     protected void Done(int lessons, string score = "1|1")
     {

@@ -5,8 +5,6 @@ public class DayTests : App
     const string Now = "Canvas/Day/Levels/Page1/NowLevel(Clone)/Level";
     const string Past = "Canvas/Day/Levels/Page1/PastLevel(Clone)";
 
-    static int Count(string screen, string text) => System.Text.RegularExpressions.Regex.Matches(screen, System.Text.RegularExpressions.Regex.Escape(text)).Count;
-
     [Fact]
     public void DayMapShowsPastCurrentAndFutureDaysWithStars()
     {
@@ -104,10 +102,7 @@ public class DayTests : App
     public void VocabularyStep2FillsTheBlanksWithThreeLives()
     {
         const string letter = "click Canvas/Step2/Panel2/wordbutton1(Clone)";
-        Done(1);
-        LogIn();
-        Play();
-        var screen = Current();
+        var screen = Lesson(1);
         Assert.Contains("word1 \"사과\"", screen);
         screen = Do(letter + "[0] VocabularyStep2", letter + "[1] VocabularyStep2");
         Assert.Contains("Text \"p\"\n      2\n        Text \"l\"", screen.Replace("\r", ""));
@@ -132,10 +127,7 @@ public class DayTests : App
     [Fact]
     public void ListeningStep1PlaysFourLinesAnItem()
     {
-        Done(2);
-        LogIn();
-        Play();
-        var screen = Current();
+        var screen = Lesson(2);
         Assert.Contains("Headline \"Listening\"", screen);
         screen = Do("wait 2");
         Assert.Contains("word1 \"A: How are you?\"", screen);
@@ -154,10 +146,7 @@ public class DayTests : App
     public void ListeningStep2PicksTheWordForTheBlankWithThreeLives()
     {
         const string answer = "click Canvas/Step2/Panel/ListeningAnswer(Clone)";
-        Done(3);
-        LogIn();
-        Play();
-        var screen = Current();
+        var screen = Lesson(3);
         Assert.Contains("word1 \"I (    ) apples.\"", screen);
         Assert.Contains("Text \"have\"", screen);
         Assert.Contains("Correct1(Clone)", Do(answer + "[0] Click"));

@@ -6,14 +6,6 @@ public class LessonTests : App
     const string Quiz = "Canvas/Step1/Panel1/QuizBtn(Clone)";
     const string Rows = "Canvas/PatternList(Clone)/ScrollView/Content/PatternListSub(Clone)";
 
-    string Lesson(int done, string score = "1|1")
-    {
-        Done(done, score);
-        LogIn();
-        Play();
-        return Current();
-    }
-
     [Fact]
     public void SpeakingStep1ShowsEachSentenceToSayAfterItsSound()
     {

@@ -99,7 +99,7 @@ public class LoginSceneTests : App
         Assert.Contains("StopButton", screen);
         screen = Do("click " + Rows + "[1]/PlayButton PlayCall");
         Assert.Contains("RapSound(Clone) [sound rap2 playing]", screen);
-        Assert.Single(System.Text.RegularExpressions.Regex.Matches(screen, "StopButton"));
+        Assert.Equal(1, Count(screen, "StopButton"));
         screen = Do("click " + Rows + "[1]/StopButton SoundStop", "click " + Rows + "[0]/TextButton TextCall");
         Assert.Contains("RapSound(Clone) [sound rap2]", screen);
         Assert.DoesNotContain("StopButton", screen);
