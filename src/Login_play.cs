@@ -46,8 +46,12 @@ public class Login : MonoBehaviour
 
         // 로그인 url변수
         if (login.text.ToString() != string.Empty && passwd.text.ToString() != string.Empty) {
-            string loginurl = "http://www.studyserver.example/app/set_login.php?MemberID=" + WWW.EscapeURL(login.text.ToString())+"&MemberPW="+WWW.EscapeURL(passwd.text.ToString());
-            StartCoroutine(getLogin(loginurl));
+            // 비밀번호가 url에 남지 않도록 form으로 보낸다
+            string loginurl = "http://www.studyserver.example/app/set_login.php";
+            WWWForm form = new WWWForm();
+            form.AddField("MemberID", login.text.ToString());
+            form.AddField("MemberPW", passwd.text.ToString());
+            StartCoroutine(getLogin(loginurl, form));
         }
         else {
             warning.text = "아이디 혹은 비밀번호를 입력하세요.";
@@ -55,9 +59,9 @@ public class Login : MonoBehaviour
     }
 
     // 로그인 ID
-    IEnumerator getLogin(string url)
+    IEnumerator getLogin(string url, WWWForm form)
     {
-        WWW www = new WWW(url);
+        WWW www = new WWW(url, form);
         yield return www;
 
         if (www.error == null) {

@@ -1,14 +1,37 @@
+using System;
+using System.Collections.Generic;
+using System.Net;
+using System.Net.Http;
 using Xunit;
 
 public class LoginTests : App
 {
+    // Notes each address that the app asks for, and sends it on to the server stand-in.
+    class Watch : IWebProxy
+    {
+        public readonly List<Uri> Asked = new List<Uri>();
+        public Uri Server;
+        public Uri GetProxy(Uri destination)
+        {
+            Asked.Add(destination);
+            return Server;
+        }
+        public bool IsBypassed(Uri host) => false;
+        public ICredentials Credentials { get; set; }
+    }
+
     [Fact]
     public void ShowsTheVersion() => Assert.Contains("Ver \"ClientVer 1.0030101\"", Do("show"));
 
     [Fact]
     public void LogsInAndOut()
     {
+        var watch = new Watch { Server = new Uri(server) };
+        HttpClient.DefaultProxy = watch;
         var screen = LogIn();
+        // The password goes in the request's body, not in its address.
+        Assert.Contains(watch.Asked, u => u.AbsolutePath == "/app/set_login.php");
+        Assert.DoesNotContain(watch.Asked, u => u.Query.Contains("1234"));
         Assert.DoesNotContain("LoginPopup(Clone)", screen);
         Assert.DoesNotContain("LoginButton", screen);
         Assert.Contains("LogoutButton", screen);
