@@ -200,6 +200,8 @@ public class Listening : MonoBehaviour
     //적은 선지에 맞는지 검사
     void Listening_Answer_Check(string clickAnswer)
     {
+        if (check != null) return;  // 채점 표시가 남아 있는 동안은 다시 채점하지 않음
+
         if (nowAnswer.Equals(clickAnswer))
         {
             check = Instantiate(Resources.Load("Prefab/Correct1")) as GameObject; 

@@ -38,10 +38,7 @@ public class Test : MonoBehaviour
                 }
                 else
                 {
-                    foreach (string mic in Microphone.devices)
-                    {
-                        devices = new string[mic.Length];
-                    }
+                    devices = Microphone.devices;
                     stepTwo(1);
                 }
 
@@ -159,6 +156,8 @@ public class Test : MonoBehaviour
 
     public void stepOneCheck(string text)   //버튼에 OnClick 눌려서 들어옴
     {
+        if (check != null) return;  //채점 표시가 남아 있는 동안은 다시 채점하지 않음
+
         if (study.text3[study.nowCount].Replace(" ", string.Empty).Equals(text.Replace(" ", string.Empty))) //정답이랑 비교해서 같은지체크
         {
             transform.GetComponent<AudioSource>().clip = correct;

@@ -238,23 +238,23 @@ public class Vocabulary : MonoBehaviour
                         GameObject.Find("CommonCanvas").transform.FindChild("Life").FindChild("1").GetComponent<Image>().color = new Color(255, 255, 255, 0);
                         break;
                 }
+
+                // On the last life the item is scored 0, its sound plays and the lesson moves on after
+                // 1.5 seconds instead of resetting.
+                if (study.lifeCount <= 0)
+                {
+                    score += "0|";
+                    StartCoroutine(GetComponent<StudyManager>().Sound1(study.snd1[study.nowCount], Step2_audio1));
+                    Invoke("Next", 1.5f);
+                }
+                else
+                {
+                    Invoke("Incorrect", 1f);
+                }
             }
 
             check.transform.SetParent(GameObject.Find("Canvas").transform.FindChild("Step2").transform);
             check.transform.localScale = new Vector3(1f, 1f, 0f);
-
-            // On the last life the item is scored 0, its sound plays and the lesson moves on after
-            // 1.5 seconds instead of resetting.
-            if (study.lifeCount <= 0)
-            {
-                score += "0|";
-                StartCoroutine(GetComponent<StudyManager>().Sound1(study.snd1[study.nowCount], Step2_audio1));
-                Invoke("Next", 1.5f);
-            }
-            else
-            {
-                Invoke("Incorrect", 1f);
-            }
         }
         else
         {

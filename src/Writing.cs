@@ -194,6 +194,9 @@ public class Writing : MonoBehaviour
     //Step2 Check
     public void stepTwoCheck(string text)
     {
+        // While the last pick's mark is still shown, another pick is not judged.
+        if (check != null) return;
+
         if (study.text2[study.nowCount].Equals(text))
         {
             check = Instantiate(Resources.Load("Prefab/Correct1")) as GameObject;
@@ -222,20 +225,20 @@ public class Writing : MonoBehaviour
                     GameObject.Find("CommonCanvas").transform.FindChild("Life").FindChild("1").GetComponent<Image>().color = new Color(255, 255, 255, 0);
                     break;
             }
+
+            if (study.lifeCount <= 0)
+            {
+                score += "0|";
+                Invoke("Next", 1f);
+            }
+            else
+            {
+                Invoke("Incorrect2", 1f);
+            }
         }
 
         check.transform.SetParent(GameObject.Find("Canvas").transform.FindChild("Step2").transform);
         check.transform.localScale = new Vector3(1f, 1f, 0f);
-
-        if (study.lifeCount <= 0)
-        {
-            score += "0|";
-            Invoke("Next", 1f);
-        }
-        else
-        {
-            Invoke("Incorrect2", 1f);
-        }
     }
 
     /// <summary>

@@ -125,6 +125,18 @@ public class DayTests : App
     }
 
     [Fact]
+    public void VocabularyStep2KeepsTheLastWordUnderItsScore()
+    {
+        const string letter = "click Canvas/Step2/Panel2/wordbutton1(Clone)";
+        Lesson(1);
+        var screen = Do(letter + "[0] VocabularyStep2", letter + "[1] VocabularyStep2", "wait 1", letter + "[1] VocabularyStep2", "wait 1");
+        Assert.Contains("ScoreCountText \"( 2 / 2 )\"", screen);
+        // No reset for another try clears the answered blank.
+        Assert.Contains("Text \"a\"\n      2\n        Text \"n\"", screen.Replace("\r", ""));
+        Assert.Contains("Correct1(Clone)", screen);
+    }
+
+    [Fact]
     public void ListeningStep1PlaysFourLinesAnItem()
     {
         var screen = Lesson(2);
@@ -149,8 +161,10 @@ public class DayTests : App
         var screen = Lesson(3);
         Assert.Contains("word1 \"I (    ) apples.\"", screen);
         Assert.Contains("Text \"have\"", screen);
-        Assert.Contains("Correct1(Clone)", Do(answer + "[0] Click"));
+        // A second tap while the mark shows is not judged again.
+        Assert.Contains("Correct1(Clone)", Do(answer + "[0] Click", answer + "[0] Click"));
         screen = Do("wait 1", answer + "[0] Click");
+        Assert.DoesNotContain("ScorePopup", screen);
         Assert.Contains("word1 \"She (   ) a cat.\"", screen);
         Assert.Contains("3 [image clear]", screen);
         screen = Do("wait 1", answer + "[0] Click", "wait 1", answer + "[0] Click", "wait 1");

@@ -68,8 +68,9 @@ public class LessonTests : App
         var screen = Do("click Canvas/Step2/Panel/QuizBtn(Clone)[0] WritingStep1");
         Assert.Contains("Incorrect1(Clone)", screen);
         Assert.Contains("3 [image clear]", screen);
-        Assert.Contains("Correct1(Clone)", Do("wait 1", "click Canvas/Step2/Panel/QuizBtn(Clone)[1] WritingStep1"));
-        screen = Do("wait 1", "click Canvas/Step2/Panel/QuizBtn(Clone)[0] WritingStep1", "wait 1");
+        Assert.Contains("Correct1(Clone)", Do("wait 1", "click Canvas/Step2/Panel/QuizBtn(Clone)[1] WritingStep1", "click Canvas/Step2/Panel/QuizBtn(Clone)[1] WritingStep1"));
+        Assert.DoesNotContain("ScorePopup", Do("wait 1"));
+        screen = Do("click Canvas/Step2/Panel/QuizBtn(Clone)[0] WritingStep1", "wait 1");
         Assert.Contains("ScoreCountText \"( 2 / 2 )\"", screen);
     }
 
@@ -78,7 +79,8 @@ public class LessonTests : App
     {
         var screen = Lesson(8);
         Assert.Contains("word1 \"apple\"", screen);
-        Assert.Contains("Correct1(Clone)", Do("click " + Quiz + "[1] TestStep1"));
+        // A second tap before the next item is not judged again.
+        Assert.Contains("Correct1(Clone)", Do("click " + Quiz + "[1] TestStep1", "click " + Quiz + "[1] TestStep1"));
         screen = Do("wait 1");
         Assert.Contains("word1 \"Listen and choose.\"", screen);
         Assert.Contains("SoundButton [sound banana playing]", screen);
