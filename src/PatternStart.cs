@@ -67,6 +67,8 @@ public class PatternStart : MonoBehaviour
             }
         }
         else {
+            GameObject.Find("Canvas").GetComponent<PopupOpener>().popupPrefab.transform.FindChild("InfoText").GetComponent<Text>().text = "통신 에러";
+            GameObject.Find("Canvas").GetComponent<PopupOpener>().OpenPopup();
             Debug.Log("ERROR: " + www.error);
         }
     }

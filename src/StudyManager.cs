@@ -101,6 +101,7 @@ public class StudyManager : MonoBehaviour
         }
         else
         {
+            InfoText.text = "통신 에러";
             Debug.Log("ERROR: " + www.error);   //다운로드 에러
         }
     }
@@ -330,6 +331,11 @@ public class StudyManager : MonoBehaviour
                 }
                 ScorePopup.transform.FindChild("Panel").FindChild("ExitButton").gameObject.SetActive(true);
             }
+            else
+            {
+                ScorePopup.transform.FindChild("ScoreCountText").GetComponent<Text>().text = json["ErrMsg"].ToString();
+                ScorePopup.transform.FindChild("Panel").FindChild("ExitButton").gameObject.SetActive(true);
+            }
         }
         else
         {
@@ -402,12 +408,12 @@ public class StudyManager : MonoBehaviour
         if (www.error == null)
         {
             JsonData json = JsonMapper.ToObject(www.text);
-            for (int i = 0; i < localFileName.Length; i++)
-            {
-                File.Delete(localFileName[i]);
-            }
             if (json["ErrNum"].ToString().Equals("0"))
             {
+                for (int i = 0; i < localFileName.Length; i++)
+                {
+                    File.Delete(localFileName[i]);
+                }
                 string ment = string.Empty;
                 switch (json["SectionID"].ToString())
                 {
@@ -442,6 +448,11 @@ public class StudyManager : MonoBehaviour
                     ScorePopup.transform.FindChild("NextText").GetComponent<Text>().text = "Next : " + ment;
                     ScorePopup.transform.FindChild("Panel").FindChild("ContinueButton").gameObject.SetActive(true);
                 }
+                ScorePopup.transform.FindChild("Panel").FindChild("ExitButton").gameObject.SetActive(true);
+            }
+            else
+            {
+                ScorePopup.transform.FindChild("ScoreCountText").GetComponent<Text>().text = json["ErrMsg"].ToString();
                 ScorePopup.transform.FindChild("Panel").FindChild("ExitButton").gameObject.SetActive(true);
             }
             Debug.Log("ERROR: " + www.text);

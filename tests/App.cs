@@ -49,6 +49,16 @@ public abstract class App : IDisposable
         return Current();
     }
 
+    // A proxy on a port that nothing listens on: every request of the app fails.
+    protected static WebProxy Closed()
+    {
+        var listener = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+        listener.Stop();
+        return new WebProxy("http://127.0.0.1:" + port);
+    }
+
     protected static int Count(string screen, string text) => System.Text.RegularExpressions.Regex.Matches(screen, System.Text.RegularExpressions.Regex.Escape(text)).Count;
 
     // Scores the member's next lessons on the server as the lessons do, to start a test further on.

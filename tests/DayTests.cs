@@ -1,3 +1,5 @@
+using System.Net;
+using System.Net.Http;
 using Xunit;
 
 public class DayTests : App
@@ -170,6 +172,29 @@ public class DayTests : App
         screen = Do("wait 1", answer + "[0] Click", "wait 1", answer + "[0] Click", "wait 1");
         Assert.Contains("ScoreCountText \"( 1 / 2 )\"", screen);
         Assert.Contains("NextText \"Day를 모두 학습하셨습니다.\"", screen);
+    }
+
+    [Fact]
+    public void ALessonShowsWhenTheServerFails()
+    {
+        LogIn();
+        Play();
+        HttpClient.DefaultProxy = Closed();
+        Assert.Contains("InfoText \"통신 에러\"", Do("click " + Now + " SceneChange", "wait 1"));
+        Do("click Canvas/InfoPopup(Clone) Close");
+        HttpClient.DefaultProxy = new WebProxy(server);
+        Do("click " + Now + " SceneChange");
+        HttpClient.DefaultProxy = Closed();
+        Assert.Contains("Step \"통신 에러\"", Do("wait 1"));
+
+        // A server that has lost the lesson's study result answers the score with an error.
+        HttpClient.DefaultProxy = new WebProxy(server);
+        Do("click CommonCanvas/BackButton back");
+        Current();
+        HttpClient.DefaultProxy = new WebProxy(StudyServer.Start(0));
+        var screen = Do("wait");
+        Assert.Contains("ScoreCountText \"학습 정보가 없습니다.\"", screen);
+        Assert.Contains("DayText", Do("click Canvas/ScorePopup(Clone)/Panel/ExitButton ContinueCancle"));
     }
 
     [Fact]

@@ -139,5 +139,9 @@ public class LessonTests : App
         var screen = Do("click " + Rows + "[1]/Button PatternMove", "wait 1");
         Assert.Contains("InfoText \"오답이 없습니다.\"", screen);
         Assert.DoesNotContain("Headline", screen);
+
+        // A review that cannot be loaded says so.
+        System.Net.Http.HttpClient.DefaultProxy = Closed();
+        Assert.Contains("InfoText \"통신 에러\"", Do("click Canvas/InfoPopup(Clone) Close", "click " + Rows + "[1]/Button PatternMove", "wait 1"));
     }
 }
