@@ -88,7 +88,7 @@ public class BookList : MonoBehaviour {
                     BookImage.Add(code["Books"][i]["BookImage"].ToString());
 
                     //마지막 책 번호를 제일 위에 띄우기때문에 가장 마지막에 제일 처음 값과 적용시킴
-                    if (i == code["Books"].Count)
+                    if (i == code["Books"].Count - 1)
                         nowBookID = code["Books"][i]["BookID"].ToString();
 
                 }
@@ -101,7 +101,11 @@ public class BookList : MonoBehaviour {
 
                     StartCoroutine(Image1(BookImage));
                 }
-                
+                else
+                {
+                    image1 = new Sprite[BookImage.Count];
+                    viewBookList();
+                }
             }
             else if (code["ErrNum"].ToString().Equals("2"))
             {
@@ -110,7 +114,7 @@ public class BookList : MonoBehaviour {
             }
             else
             {
-                Debug.Log(code["Books"].Count);
+                Debug.Log(www.text);
             }
         }
         else

@@ -33,6 +33,10 @@ public class RapSoundPlay : MonoBehaviour
         WWW www;
         www = new WWW(url);
         yield return www;
+
+        // 받는 동안 정지했거나 다른 곡을 골랐으면 재생하지 않는다
+        if (GameObject.Find("RapButton").GetComponent<RapSoundList>().nowPlay != transform.parent.gameObject)
+            yield break;
         sound1.clip = www.audioClip;
         sound1.Play();
         GameObject.Find("RapButton").GetComponent<RapSoundList>().nowPlay.transform.FindChild("Item").FindChild("Item").GetComponent<Animation>().Play();
