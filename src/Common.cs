@@ -16,7 +16,7 @@ public class Common : MonoBehaviour
     public const string STUDYMANAGERURL = REALURL + "get_content.php";
 
 	//다운로드할때 사용하는 랩 mp3 주소
-    public const string RAPSOUNDRUL = REALURL + "get_rap_sound_v2.php";
+    public const string RAPSOUNDURL = REALURL + "get_rap_sound_v2.php";
 
 	//랩에서 사용하는 설명이 들어간 예약문자
 	public const char RESERVEDWORD = '|';

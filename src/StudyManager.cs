@@ -109,21 +109,21 @@ public class StudyManager : MonoBehaviour
 
     void ProcessJson(string jsonString)     //받아온 json 파싱
     {
-        JsonData jsonVale = JsonMapper.ToObject(jsonString);    //json으로 캐스팅
+        JsonData jsonValue = JsonMapper.ToObject(jsonString);    //json으로 캐스팅
 
-        count = jsonVale["Contents"].Count; //json데이터 갯수
+        count = jsonValue["Contents"].Count; //json데이터 갯수
 
-        StudyResultID = jsonVale["StudyResultID"].ToString(); 
-        BookID = jsonVale["BookID"].ToString();
-        DayID = jsonVale["DayID"].ToString();
-        SectionID = jsonVale["SectionID"].ToString();
-        StepID = jsonVale["StepID"].ToString();
-        BookName = jsonVale["BookName"].ToString();
-        UnitName = jsonVale["UnitName"].ToString();
+        StudyResultID = jsonValue["StudyResultID"].ToString(); 
+        BookID = jsonValue["BookID"].ToString();
+        DayID = jsonValue["DayID"].ToString();
+        SectionID = jsonValue["SectionID"].ToString();
+        StepID = jsonValue["StepID"].ToString();
+        BookName = jsonValue["BookName"].ToString();
+        UnitName = jsonValue["UnitName"].ToString();
 
-        for (int i = 0; i < jsonVale["Intervals"].Count; i++)   //스피킹 연습 이벤트, 리스너 타이밍
+        for (int i = 0; i < jsonValue["Intervals"].Count; i++)   //스피킹 연습 이벤트, 리스너 타이밍
         {
-            delays.Add(System.Convert.ToSingle(jsonVale["Intervals"][i].ToString()));
+            delays.Add(System.Convert.ToSingle(jsonValue["Intervals"][i].ToString()));
         }
 		//오답노트인지 판단~~
         
@@ -131,38 +131,38 @@ public class StudyManager : MonoBehaviour
         if (Common.wrongNote == 1)
         {
             count = 0;
-            for (int i = 0; i < jsonVale["Contents"].Count; i++)
+            for (int i = 0; i < jsonValue["Contents"].Count; i++)
             {
-                if (jsonVale["AnswerScores"][i].ToString().Equals("0"))
+                if (jsonValue["AnswerScores"][i].ToString().Equals("0"))
                 {
-                    img1.Add(jsonVale["Contents"][i]["Element_01"] == null ? string.Empty : jsonVale["Contents"][i]["Element_01"].ToString());   //이미지1번
-                    img2.Add(jsonVale["Contents"][i]["Element_02"] == null ? string.Empty : jsonVale["Contents"][i]["Element_02"].ToString());   //이미지2번
-                    snd1.Add(jsonVale["Contents"][i]["Element_03"] == null ? string.Empty : jsonVale["Contents"][i]["Element_03"].ToString().Replace(".mp3", string.Empty));    //사운드1번
-                    snd2.Add(jsonVale["Contents"][i]["Element_04"] == null ? string.Empty : jsonVale["Contents"][i]["Element_04"].ToString().Replace(".mp3", string.Empty));    //사운드2번
-                    snd3.Add(jsonVale["Contents"][i]["Element_05"] == null ? string.Empty : jsonVale["Contents"][i]["Element_05"].ToString().Replace(".mp3", string.Empty));    //사운드3번
-                    text1.Add(jsonVale["Contents"][i]["Element_06"] == null ? string.Empty : jsonVale["Contents"][i]["Element_06"].ToString());   //텍스트1번
-                    text2.Add(jsonVale["Contents"][i]["Element_07"] == null ? string.Empty : jsonVale["Contents"][i]["Element_07"].ToString());   //텍스트2번
-                    text3.Add(jsonVale["Contents"][i]["Element_08"] == null ? string.Empty : jsonVale["Contents"][i]["Element_08"].ToString());   //텍스트3번
-                    text4.Add(jsonVale["Contents"][i]["Element_09"] == null ? string.Empty : jsonVale["Contents"][i]["Element_09"].ToString());   //텍스트4번
-                    text5.Add(jsonVale["Contents"][i]["Element_10"] == null ? string.Empty : jsonVale["Contents"][i]["Element_10"].ToString());   //텍스트5번
+                    img1.Add(jsonValue["Contents"][i]["Element_01"] == null ? string.Empty : jsonValue["Contents"][i]["Element_01"].ToString());   //이미지1번
+                    img2.Add(jsonValue["Contents"][i]["Element_02"] == null ? string.Empty : jsonValue["Contents"][i]["Element_02"].ToString());   //이미지2번
+                    snd1.Add(jsonValue["Contents"][i]["Element_03"] == null ? string.Empty : jsonValue["Contents"][i]["Element_03"].ToString().Replace(".mp3", string.Empty));    //사운드1번
+                    snd2.Add(jsonValue["Contents"][i]["Element_04"] == null ? string.Empty : jsonValue["Contents"][i]["Element_04"].ToString().Replace(".mp3", string.Empty));    //사운드2번
+                    snd3.Add(jsonValue["Contents"][i]["Element_05"] == null ? string.Empty : jsonValue["Contents"][i]["Element_05"].ToString().Replace(".mp3", string.Empty));    //사운드3번
+                    text1.Add(jsonValue["Contents"][i]["Element_06"] == null ? string.Empty : jsonValue["Contents"][i]["Element_06"].ToString());   //텍스트1번
+                    text2.Add(jsonValue["Contents"][i]["Element_07"] == null ? string.Empty : jsonValue["Contents"][i]["Element_07"].ToString());   //텍스트2번
+                    text3.Add(jsonValue["Contents"][i]["Element_08"] == null ? string.Empty : jsonValue["Contents"][i]["Element_08"].ToString());   //텍스트3번
+                    text4.Add(jsonValue["Contents"][i]["Element_09"] == null ? string.Empty : jsonValue["Contents"][i]["Element_09"].ToString());   //텍스트4번
+                    text5.Add(jsonValue["Contents"][i]["Element_10"] == null ? string.Empty : jsonValue["Contents"][i]["Element_10"].ToString());   //텍스트5번
                     count++;
                 }
             }
         }
         else
         {
-            for (int i = 0; i < jsonVale["Contents"].Count; i++)
+            for (int i = 0; i < jsonValue["Contents"].Count; i++)
             {
-                img1.Add(jsonVale["Contents"][i]["Element_01"] == null ? string.Empty : jsonVale["Contents"][i]["Element_01"].ToString());   //이미지1번
-                img2.Add(jsonVale["Contents"][i]["Element_02"] == null ? string.Empty : jsonVale["Contents"][i]["Element_02"].ToString());   //이미지2번
-                snd1.Add(jsonVale["Contents"][i]["Element_03"] == null ? string.Empty : jsonVale["Contents"][i]["Element_03"].ToString().Replace(".mp3", string.Empty));    //사운드1번
-                snd2.Add(jsonVale["Contents"][i]["Element_04"] == null ? string.Empty : jsonVale["Contents"][i]["Element_04"].ToString().Replace(".mp3", string.Empty));    //사운드2번
-                snd3.Add(jsonVale["Contents"][i]["Element_05"] == null ? string.Empty : jsonVale["Contents"][i]["Element_05"].ToString().Replace(".mp3", string.Empty));    //사운드3번
-                text1.Add(jsonVale["Contents"][i]["Element_06"] == null ? string.Empty : jsonVale["Contents"][i]["Element_06"].ToString());   //텍스트1번
-                text2.Add(jsonVale["Contents"][i]["Element_07"] == null ? string.Empty : jsonVale["Contents"][i]["Element_07"].ToString());   //텍스트2번
-                text3.Add(jsonVale["Contents"][i]["Element_08"] == null ? string.Empty : jsonVale["Contents"][i]["Element_08"].ToString());   //텍스트3번
-                text4.Add(jsonVale["Contents"][i]["Element_09"] == null ? string.Empty : jsonVale["Contents"][i]["Element_09"].ToString());   //텍스트4번
-                text5.Add(jsonVale["Contents"][i]["Element_10"] == null ? string.Empty : jsonVale["Contents"][i]["Element_10"].ToString());   //텍스트5번
+                img1.Add(jsonValue["Contents"][i]["Element_01"] == null ? string.Empty : jsonValue["Contents"][i]["Element_01"].ToString());   //이미지1번
+                img2.Add(jsonValue["Contents"][i]["Element_02"] == null ? string.Empty : jsonValue["Contents"][i]["Element_02"].ToString());   //이미지2번
+                snd1.Add(jsonValue["Contents"][i]["Element_03"] == null ? string.Empty : jsonValue["Contents"][i]["Element_03"].ToString().Replace(".mp3", string.Empty));    //사운드1번
+                snd2.Add(jsonValue["Contents"][i]["Element_04"] == null ? string.Empty : jsonValue["Contents"][i]["Element_04"].ToString().Replace(".mp3", string.Empty));    //사운드2번
+                snd3.Add(jsonValue["Contents"][i]["Element_05"] == null ? string.Empty : jsonValue["Contents"][i]["Element_05"].ToString().Replace(".mp3", string.Empty));    //사운드3번
+                text1.Add(jsonValue["Contents"][i]["Element_06"] == null ? string.Empty : jsonValue["Contents"][i]["Element_06"].ToString());   //텍스트1번
+                text2.Add(jsonValue["Contents"][i]["Element_07"] == null ? string.Empty : jsonValue["Contents"][i]["Element_07"].ToString());   //텍스트2번
+                text3.Add(jsonValue["Contents"][i]["Element_08"] == null ? string.Empty : jsonValue["Contents"][i]["Element_08"].ToString());   //텍스트3번
+                text4.Add(jsonValue["Contents"][i]["Element_09"] == null ? string.Empty : jsonValue["Contents"][i]["Element_09"].ToString());   //텍스트4번
+                text5.Add(jsonValue["Contents"][i]["Element_10"] == null ? string.Empty : jsonValue["Contents"][i]["Element_10"].ToString());   //텍스트5번
             }
         }
 
