@@ -73,14 +73,14 @@ public class DayScene : MonoBehaviour
 	}
 
 	//마지막복습이 아닌경우 전부 페스트텍스트만 띄움
-	private void pastJson(JsonData Day)
+	private void pastJson(JsonData book)
 	{
-		for (int i = 0; i < Day["Days"].Count; i++)
+		for (int i = 0; i < book["Days"].Count; i++)
 		{
 			levelobject = PastLevel;
 
 			GameObject cloned = Instantiate(levelobject, new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
-			cloned.transform.GetChild(3).GetComponent<Text>().text = Day["Days"][i]["DayID"].ToString();
+			cloned.transform.GetChild(3).GetComponent<Text>().text = book["Days"][i]["DayID"].ToString();
 
 			// The first ten days go on Page1 and every later day on Page2.
 			if (i < 10)
@@ -91,14 +91,14 @@ public class DayScene : MonoBehaviour
 	}
 
 	//최근학습을 누른경우, 퓨쳐만 카운트가 2인것으로 통일해서 적용시킴
-	private void nowJson(JsonData Day)
+	private void nowJson(JsonData book)
 	{
 		// A day entry with only two fields has no progress yet; if the first day is like that, it
 		// becomes the current day and all the rest are future days.
-		if (Day["Days"][0].Count == 2)
+		if (book["Days"][0].Count == 2)
 		{
 			//첫번째는 나우, 나머지는 퓨쳐로 생성
-			for (int i = 0; i < Day["Days"].Count; i++)
+			for (int i = 0; i < book["Days"].Count; i++)
 			{
 				if (i == 0)
 					levelobject = NowLevel;
@@ -108,23 +108,23 @@ public class DayScene : MonoBehaviour
 				GameObject cloned = Instantiate(levelobject, new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
 				if (levelobject == PastLevel)
 				{
-					cloned.transform.GetChild(3).GetComponent<Text>().text = Day["Days"][i]["DayID"].ToString();
+					cloned.transform.GetChild(3).GetComponent<Text>().text = book["Days"][i]["DayID"].ToString();
 				}
 				else if (levelobject == NowLevel)
 				{
-					cloned.transform.GetChild(0).GetChild(6).GetComponent<Text>().text = Day["Days"][i]["DayID"].ToString();
+					cloned.transform.GetChild(0).GetChild(6).GetComponent<Text>().text = book["Days"][i]["DayID"].ToString();
 
 					// Stars fill at 30, 60 and 90 progress; for example 65 lights two stars.
 					// Convert.ToInt16 throws on non-numeric text.
-					if (Convert.ToInt16(Day["Days"][i]["DayProgress"].ToString()) >= 30)
+					if (Convert.ToInt16(book["Days"][i]["DayProgress"].ToString()) >= 30)
 					{
 						cloned.transform.FindChild("Level").FindChild("Stars").FindChild("Stars").FindChild("Star1").GetComponent<Image>().fillAmount = 1;
 
-						if (Convert.ToInt16(Day["Days"][i]["DayProgress"].ToString()) >= 60)
+						if (Convert.ToInt16(book["Days"][i]["DayProgress"].ToString()) >= 60)
 						{
 							cloned.transform.FindChild("Level").FindChild("Stars").FindChild("Stars").FindChild("Star2").GetComponent<Image>().fillAmount = 1;
 
-							if (Convert.ToInt16(Day["Days"][i]["DayProgress"].ToString()) >= 90)
+							if (Convert.ToInt16(book["Days"][i]["DayProgress"].ToString()) >= 90)
 								cloned.transform.FindChild("Level").FindChild("Stars").FindChild("Stars").FindChild("Star3").GetComponent<Image>().fillAmount = 1;
 						}
 					}
@@ -138,13 +138,13 @@ public class DayScene : MonoBehaviour
 		}
 		else
 		{
-			for (int i = 0; i < Day["Days"].Count; i++)
+			for (int i = 0; i < book["Days"].Count; i++)
 			{
 				// A day with two fields is future, one with progress other than "100" is current,
 				// and one at "100" is past.
-				if (Day["Days"][i].Count == 2)
+				if (book["Days"][i].Count == 2)
 					levelobject = FutureLevel;
-				else if (!Day["Days"][i]["DayProgress"].ToString().Equals("100"))
+				else if (!book["Days"][i]["DayProgress"].ToString().Equals("100"))
 					levelobject = NowLevel;
 				else
 					levelobject = PastLevel;
@@ -152,21 +152,21 @@ public class DayScene : MonoBehaviour
 				GameObject cloned = Instantiate(levelobject, new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
 				if (levelobject == PastLevel)
 				{
-					cloned.transform.GetChild(3).GetComponent<Text>().text = Day["Days"][i]["DayID"].ToString();
+					cloned.transform.GetChild(3).GetComponent<Text>().text = book["Days"][i]["DayID"].ToString();
 				}
 				else if (levelobject == NowLevel)
 				{
-					cloned.transform.GetChild(0).GetChild(6).GetComponent<Text>().text = Day["Days"][i]["DayID"].ToString();
+					cloned.transform.GetChild(0).GetChild(6).GetComponent<Text>().text = book["Days"][i]["DayID"].ToString();
 
-					if (Convert.ToInt16(Day["Days"][i]["DayProgress"].ToString()) >= 30)
+					if (Convert.ToInt16(book["Days"][i]["DayProgress"].ToString()) >= 30)
 					{
 						cloned.transform.FindChild("Level").FindChild("Stars").FindChild("Stars").FindChild("Star1").GetComponent<Image>().fillAmount = 1;
 
-						if (Convert.ToInt16(Day["Days"][i]["DayProgress"].ToString()) >= 60)
+						if (Convert.ToInt16(book["Days"][i]["DayProgress"].ToString()) >= 60)
 						{
 							cloned.transform.FindChild("Level").FindChild("Stars").FindChild("Stars").FindChild("Star2").GetComponent<Image>().fillAmount = 1;
 
-							if (Convert.ToInt16(Day["Days"][i]["DayProgress"].ToString()) >= 90)
+							if (Convert.ToInt16(book["Days"][i]["DayProgress"].ToString()) >= 90)
 								cloned.transform.FindChild("Level").FindChild("Stars").FindChild("Stars").FindChild("Star3").GetComponent<Image>().fillAmount = 1;
 						}
 					}

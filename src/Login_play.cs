@@ -66,20 +66,20 @@ public class Login : MonoBehaviour
 
         if (www.error == null) {
             Debug.Log(www.text);
-            JsonData login = JsonMapper.ToObject(www.text);
+            JsonData json = JsonMapper.ToObject(www.text);
 
-            if (login["ErrNum"].ToString().Equals("0")) {
+            if (json["ErrNum"].ToString().Equals("0")) {
                 transform.parent.GetComponent<Popup>().Close();
-                PlayerPrefs.SetString("MemberID", login["MemberID"].ToString());
-                PlayerPrefs.SetString("MemberName", login["MemberName"].ToString());
-                PlayerPrefs.SetString("CampusName", login["CampusName"].ToString());
+                PlayerPrefs.SetString("MemberID", json["MemberID"].ToString());
+                PlayerPrefs.SetString("MemberName", json["MemberName"].ToString());
+                PlayerPrefs.SetString("CampusName", json["CampusName"].ToString());
 
                 // 로그인 한 후, 바로 교재를 가져오기 위한 코드
                 StartCoroutine(nowBook());
                 Common.bookCheck = 1;
             }
             else {
-                warning.text = login["ErrMsg"].ToString();
+                warning.text = json["ErrMsg"].ToString();
             }
         }
         else {

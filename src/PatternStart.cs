@@ -48,10 +48,10 @@ public class PatternStart : MonoBehaviour
         if (www.error == null) {
             Debug.Log("Loaded following JSON string" + www.text);
 
-            JsonData count = JsonMapper.ToObject(www.text);
+            JsonData json = JsonMapper.ToObject(www.text);
 
-            for (int i = 0; i < count["AnswerScores"].Count; i++) { // count에는 json데이터 하나하나가 들어감.
-                if (count["AnswerScores"][i].ToString().Equals("0")) {
+            for (int i = 0; i < json["AnswerScores"].Count; i++) { // json에는 json데이터 하나하나가 들어감.
+                if (json["AnswerScores"][i].ToString().Equals("0")) {
                     _check = true;
                     break;
                 }

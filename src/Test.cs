@@ -56,13 +56,13 @@ public class Test : MonoBehaviour
             if (study.text5[study.nowCount].Equals("V"))//vocabulary 보기
             {
                 Step1_word1.text = study.text1[study.nowCount]; //단어 표시
-                string[] num = study.text4[study.nowCount].Split(new char[] { '|' }); //text4 "|" 기준으로 쪼개지는 배열
-                for (int i = 0; i < num.Length; i++)
+                string[] answers = study.text4[study.nowCount].Split(new char[] { '|' }); //text4 "|" 기준으로 쪼개지는 배열
+                for (int i = 0; i < answers.Length; i++)
                 {
-                    if (!num[i].Equals(string.Empty))
+                    if (!answers[i].Equals(string.Empty))
                     {
                         GameObject Answer = Instantiate(Step1_Button_Object) as GameObject;
-                        Answer.transform.FindChild("Text").GetComponent<Text>().text = num[i];    //쪼개진 보기들
+                        Answer.transform.FindChild("Text").GetComponent<Text>().text = answers[i];    //쪼개진 보기들
                         Answer.transform.SetParent(Step1_panel1.transform);                       //보기들이 위치해있을 판넬
                     }
                 }
@@ -72,13 +72,13 @@ public class Test : MonoBehaviour
                 Step1_audio1.SetActive(true);   //소리파일을 듣기 위해 오디오 소스 켜줌
                 Step1_word1.text = study.text1[study.nowCount]; //단어 표시
                 StartCoroutine(GetComponent<StudyManager>().Sound1(study.snd1[study.nowCount], Step1_audio1.GetComponent<AudioSource>()));   //소리 나오는 코루틴 3번째 매개변수 오디오 소스
-                string[] num = study.text4[study.nowCount].Split(new char[] { '|' });
-                for (int i = 0; i < num.Length; i++)
+                string[] answers = study.text4[study.nowCount].Split(new char[] { '|' });
+                for (int i = 0; i < answers.Length; i++)
                 {
-                    if (!num[i].Equals(string.Empty))
+                    if (!answers[i].Equals(string.Empty))
                     {
                         GameObject Answer = Instantiate(Step1_Button_Object) as GameObject;
-                        Answer.transform.FindChild("Text").GetComponent<Text>().text = num[i];
+                        Answer.transform.FindChild("Text").GetComponent<Text>().text = answers[i];
                         Answer.transform.SetParent(Step1_panel1.transform);
                     }
                 }
@@ -89,13 +89,13 @@ public class Test : MonoBehaviour
                 Step1_word2.gameObject.SetActive(true);
                 Step1_word1.text = study.text1[study.nowCount];
                 Step1_word2.text = study.text2[study.nowCount];
-                string[] num = study.text4[study.nowCount].Split(new char[] { '|' });
-                for (int i = 0; i < num.Length; i++)
+                string[] answers = study.text4[study.nowCount].Split(new char[] { '|' });
+                for (int i = 0; i < answers.Length; i++)
                 {
-                    if (!num[i].Equals(string.Empty))
+                    if (!answers[i].Equals(string.Empty))
                     {
                         GameObject Answer = Instantiate(Step1_Button_Object) as GameObject;
-                        Answer.transform.FindChild("Text").GetComponent<Text>().text = num[i];
+                        Answer.transform.FindChild("Text").GetComponent<Text>().text = answers[i];
                         Answer.transform.SetParent(Step1_panel1.transform);
                     }
                 }
@@ -107,13 +107,13 @@ public class Test : MonoBehaviour
             if (study.text5[study.nowCount].Equals("V"))//vocabulary 보기
             {
                 Step1_word1.text = study.text1[study.nowCount]; //단어 표시
-                string[] num = study.text4[study.nowCount].Split(new char[] { '|' }); //text4 "|" 기준으로 쪼개지는 배열
-                for (int i = 0; i < num.Length; i++)
+                string[] answers = study.text4[study.nowCount].Split(new char[] { '|' }); //text4 "|" 기준으로 쪼개지는 배열
+                for (int i = 0; i < answers.Length; i++)
                 {
-                    if (!num[i].Equals(string.Empty))
+                    if (!answers[i].Equals(string.Empty))
                     {
                         GameObject Answer = Instantiate(Step1_Button_Object) as GameObject;
-                        Answer.transform.FindChild("Text").GetComponent<Text>().text = num[i];    //쪼개진 보기들
+                        Answer.transform.FindChild("Text").GetComponent<Text>().text = answers[i];    //쪼개진 보기들
                         Answer.transform.SetParent(Step1_panel1.transform);                       //보기들이 위치해있을 판넬
                     }
                 }
@@ -123,13 +123,13 @@ public class Test : MonoBehaviour
                 Step1_audio1.SetActive(true);   //소리파일을 듣기 위해 오디오 소스 켜줌
                 Step1_word1.text = study.text1[study.nowCount]; //단어 표시
                 StartCoroutine(GetComponent<StudyManager>().Sound1(study.snd1[study.nowCount], Step1_audio1.GetComponent<AudioSource>()));   //소리 나오는 코루틴 3번째 매개변수 오디오 소스
-                string[] num = study.text4[study.nowCount].Split(new char[] { '|' });
-                for (int i = 0; i < num.Length; i++)
+                string[] answers = study.text4[study.nowCount].Split(new char[] { '|' });
+                for (int i = 0; i < answers.Length; i++)
                 {
-                    if (!num[i].Equals(string.Empty))
+                    if (!answers[i].Equals(string.Empty))
                     {
                         GameObject Answer = Instantiate(Step1_Button_Object) as GameObject;
-                        Answer.transform.FindChild("Text").GetComponent<Text>().text = num[i];
+                        Answer.transform.FindChild("Text").GetComponent<Text>().text = answers[i];
                         Answer.transform.SetParent(Step1_panel1.transform);
                     }
                 }
@@ -140,13 +140,13 @@ public class Test : MonoBehaviour
                 Step1_word2.gameObject.SetActive(true);
                 Step1_word1.text = study.text1[study.nowCount];
                 Step1_word2.text = study.text2[study.nowCount];
-                string[] num = study.text4[study.nowCount].Split(new char[] { '|' });
-                for (int i = 0; i < num.Length; i++)
+                string[] answers = study.text4[study.nowCount].Split(new char[] { '|' });
+                for (int i = 0; i < answers.Length; i++)
                 {
-                    if (!num[i].Equals(string.Empty))
+                    if (!answers[i].Equals(string.Empty))
                     {
                         GameObject Answer = Instantiate(Step1_Button_Object) as GameObject;
-                        Answer.transform.FindChild("Text").GetComponent<Text>().text = num[i];
+                        Answer.transform.FindChild("Text").GetComponent<Text>().text = answers[i];
                         Answer.transform.SetParent(Step1_panel1.transform);
                     }
                 }
