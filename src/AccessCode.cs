@@ -40,7 +40,7 @@ public class AccessCode : MonoBehaviour {
         {
             // Both the member ID and the typed code are URL-escaped, so spaces, & or = in them
             // cannot split the query string.
-            string url = Common.REALURL+ "set_book_code.php?MemberID=" + WWW.EscapeURL(PlayerPrefs.GetString("MemberID")) + "&BookCode=" + WWW.EscapeURL(Access.text.ToString());
+            string url = Common.ACCESSCODEURL + "?MemberID=" + WWW.EscapeURL(PlayerPrefs.GetString("MemberID")) + "&BookCode=" + WWW.EscapeURL(Access.text.ToString());
             StartCoroutine(getCode(url));
         }
         else

@@ -55,9 +55,9 @@ public class BookList : MonoBehaviour {
     private IEnumerator getBook()
     {
         Debug.Log("로딩시작");
-        WWW www = new WWW(Common.REALURL+"get_result_list.php?MemberID=" + WWW.EscapeURL(PlayerPrefs.GetString("MemberID")));
+        WWW www = new WWW(Common.BOOKLISTURL + "?MemberID=" + WWW.EscapeURL(PlayerPrefs.GetString("MemberID")));
 
-        Debug.Log(Common.REALURL + "get_result_list.php?MemberID=" + WWW.EscapeURL(PlayerPrefs.GetString("MemberID")));
+        Debug.Log(Common.BOOKLISTURL + "?MemberID=" + WWW.EscapeURL(PlayerPrefs.GetString("MemberID")));
 
         yield return www;
         Debug.Log("로딩끝");

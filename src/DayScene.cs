@@ -31,7 +31,7 @@ public class DayScene : MonoBehaviour
 	private IEnumerator getReady()
 	{
 		//회원의 책목록 정보를 가저옴
-		WWW www = new WWW(Common.REALURL + "get_result_list.php?MemberID=" + WWW.EscapeURL(PlayerPrefs.GetString("MemberID")));
+		WWW www = new WWW(Common.BOOKLISTURL + "?MemberID=" + WWW.EscapeURL(PlayerPrefs.GetString("MemberID")));
 		yield return www;
 
 		if (www.error == null)
@@ -79,7 +79,7 @@ public class DayScene : MonoBehaviour
 		{
 			levelobject = PastLevel;
 
-			GameObject cloned = Instantiate(levelobject, new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
+			GameObject cloned = Instantiate(levelobject, Vector3.zero, Quaternion.identity) as GameObject;
 			cloned.transform.GetChild(3).GetComponent<Text>().text = book["Days"][i]["DayID"].ToString();
 
 			// The first ten days go on Page1 and every later day on Page2.
@@ -105,7 +105,7 @@ public class DayScene : MonoBehaviour
 				else
 					levelobject = FutureLevel;
 
-				GameObject cloned = Instantiate(levelobject, new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
+				GameObject cloned = Instantiate(levelobject, Vector3.zero, Quaternion.identity) as GameObject;
 				if (levelobject == PastLevel)
 				{
 					cloned.transform.GetChild(3).GetComponent<Text>().text = book["Days"][i]["DayID"].ToString();
@@ -149,7 +149,7 @@ public class DayScene : MonoBehaviour
 				else
 					levelobject = PastLevel;
 
-				GameObject cloned = Instantiate(levelobject, new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
+				GameObject cloned = Instantiate(levelobject, Vector3.zero, Quaternion.identity) as GameObject;
 				if (levelobject == PastLevel)
 				{
 					cloned.transform.GetChild(3).GetComponent<Text>().text = book["Days"][i]["DayID"].ToString();
