@@ -36,11 +36,11 @@ public class AccessCode : MonoBehaviour {
     //입력창에 텍스트가 비워져있지않으면 코루틴실행
     public void Check()
     {
-        if (Access.text.ToString() != string.Empty)
+        if (Access.text != string.Empty)
         {
             // Both the member ID and the typed code are URL-escaped, so spaces, & or = in them
             // cannot split the query string.
-            string url = Common.ACCESSCODEURL + "?MemberID=" + WWW.EscapeURL(PlayerPrefs.GetString("MemberID")) + "&BookCode=" + WWW.EscapeURL(Access.text.ToString());
+            string url = Common.ACCESSCODEURL + "?MemberID=" + WWW.EscapeURL(PlayerPrefs.GetString("MemberID")) + "&BookCode=" + WWW.EscapeURL(Access.text);
             StartCoroutine(getCode(url));
         }
         else

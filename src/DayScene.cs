@@ -21,7 +21,7 @@ public class DayScene : MonoBehaviour
     void Start()
     {
         //설정의 음악 설정값을 체크해서 음악이 설정된 상태이면 소리재생
-        if (PlayerPrefs.GetInt("music_on") == (int)1)
+        if (PlayerPrefs.GetInt("music_on") == 1)
             GameObject.Find("BackgroundMusic").GetComponent<AudioSource>().volume = 1;
 
         StartCoroutine(getReady());

@@ -180,7 +180,7 @@ public class Listening : MonoBehaviour
         study.text1[study.nowCount] = study.text1[study.nowCount].Remove(wordStart + 1, wordEnd - wordStart - 1);
         study.text1[study.nowCount] = study.text1[study.nowCount].Insert(wordStart + 1, blanks);
 
-        Step2_word1.GetComponent<Text>().text = study.text1[study.nowCount];
+        Step2_word1.text = study.text1[study.nowCount];
 
         // Each '|'-separated part of text2 becomes one answer button under Step2_panel1.
         for (int index = 0; index < question.Length; index++)
@@ -239,7 +239,7 @@ public class Listening : MonoBehaviour
                 Invoke("Incorrect", 1);   // 틀렸을 시 : 다시 발음 듣기 + 선지 다시 선택
         }
 
-        check.transform.SetParent(GameObject.Find("Canvas").transform.FindChild("Step2").transform);
+        check.transform.SetParent(GameObject.Find("Canvas").transform.FindChild("Step2"));
         check.transform.localScale = new Vector3(1, 1, 0);
     }
 
@@ -267,7 +267,7 @@ public class Listening : MonoBehaviour
                 case "Step2":
                     // GetComponentsInChildren also returns the panel itself, so the name check
                     // keeps the container and removes only the answer buttons.
-                    Transform[] Childrens_step2_panel1 = Step2_panel1.gameObject.GetComponentsInChildren<Transform>();
+                    Transform[] Childrens_step2_panel1 = Step2_panel1.GetComponentsInChildren<Transform>();
                     foreach (Transform child in Childrens_step2_panel1)
                     {
                         if (child.name != "Panel")

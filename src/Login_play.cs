@@ -38,19 +38,19 @@ public class Login : MonoBehaviour
     {
         // 아이디 기억
         if (transform.parent.FindChild("CheckboxRemember").GetComponent<Toggle>().isOn) {
-            PlayerPrefs.SetString("UserID", login.text.ToString());
+            PlayerPrefs.SetString("UserID", login.text);
         }
         else {
             PlayerPrefs.DeleteKey("UserID");
         }
 
         // 로그인 url변수
-        if (login.text.ToString() != string.Empty && passwd.text.ToString() != string.Empty) {
+        if (login.text != string.Empty && passwd.text != string.Empty) {
             // 비밀번호가 url에 남지 않도록 form으로 보낸다
             string loginurl = "http://www.studyserver.example/app/set_login.php";
             WWWForm form = new WWWForm();
-            form.AddField("MemberID", login.text.ToString());
-            form.AddField("MemberPW", passwd.text.ToString());
+            form.AddField("MemberID", login.text);
+            form.AddField("MemberPW", passwd.text);
             StartCoroutine(getLogin(loginurl, form));
         }
         else {

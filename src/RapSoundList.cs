@@ -72,7 +72,7 @@ public class RapSoundList : MonoBehaviour
                     RapSoundList.transform.FindChild("SOUNDTEXT").GetComponent<Text>().text = rapText[i];
 
                     // 패널안에 저장시킴
-                    RapSoundList.transform.SetParent(RapSound.transform.FindChild("ScrollView").FindChild("Content").transform, false);
+                    RapSoundList.transform.SetParent(RapSound.transform.FindChild("ScrollView").FindChild("Content"), false);
                 }
             }
             else {

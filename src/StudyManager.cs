@@ -73,7 +73,7 @@ public class StudyManager : MonoBehaviour
 
         Debug.Log("로딩시작");
 
-        GameObject.Find("PatternButton").transform.gameObject.SetActive(false);
+        GameObject.Find("PatternButton").SetActive(false);
 
         if (Common.reviewCheck == 0)
         {

@@ -61,7 +61,7 @@ public class Test : MonoBehaviour
                 {
                     if (!answers[i].Equals(string.Empty))
                     {
-                        GameObject Answer = Instantiate(Step1_Button_Object) as GameObject;
+                        GameObject Answer = Instantiate(Step1_Button_Object);
                         Answer.transform.FindChild("Text").GetComponent<Text>().text = answers[i];    //쪼개진 보기들
                         Answer.transform.SetParent(Step1_panel1.transform);                       //보기들이 위치해있을 판넬
                     }
@@ -77,7 +77,7 @@ public class Test : MonoBehaviour
                 {
                     if (!answers[i].Equals(string.Empty))
                     {
-                        GameObject Answer = Instantiate(Step1_Button_Object) as GameObject;
+                        GameObject Answer = Instantiate(Step1_Button_Object);
                         Answer.transform.FindChild("Text").GetComponent<Text>().text = answers[i];
                         Answer.transform.SetParent(Step1_panel1.transform);
                     }
@@ -94,7 +94,7 @@ public class Test : MonoBehaviour
                 {
                     if (!answers[i].Equals(string.Empty))
                     {
-                        GameObject Answer = Instantiate(Step1_Button_Object) as GameObject;
+                        GameObject Answer = Instantiate(Step1_Button_Object);
                         Answer.transform.FindChild("Text").GetComponent<Text>().text = answers[i];
                         Answer.transform.SetParent(Step1_panel1.transform);
                     }
@@ -112,7 +112,7 @@ public class Test : MonoBehaviour
                 {
                     if (!answers[i].Equals(string.Empty))
                     {
-                        GameObject Answer = Instantiate(Step1_Button_Object) as GameObject;
+                        GameObject Answer = Instantiate(Step1_Button_Object);
                         Answer.transform.FindChild("Text").GetComponent<Text>().text = answers[i];    //쪼개진 보기들
                         Answer.transform.SetParent(Step1_panel1.transform);                       //보기들이 위치해있을 판넬
                     }
@@ -128,7 +128,7 @@ public class Test : MonoBehaviour
                 {
                     if (!answers[i].Equals(string.Empty))
                     {
-                        GameObject Answer = Instantiate(Step1_Button_Object) as GameObject;
+                        GameObject Answer = Instantiate(Step1_Button_Object);
                         Answer.transform.FindChild("Text").GetComponent<Text>().text = answers[i];
                         Answer.transform.SetParent(Step1_panel1.transform);
                     }
@@ -145,7 +145,7 @@ public class Test : MonoBehaviour
                 {
                     if (!answers[i].Equals(string.Empty))
                     {
-                        GameObject Answer = Instantiate(Step1_Button_Object) as GameObject;
+                        GameObject Answer = Instantiate(Step1_Button_Object);
                         Answer.transform.FindChild("Text").GetComponent<Text>().text = answers[i];
                         Answer.transform.SetParent(Step1_panel1.transform);
                     }

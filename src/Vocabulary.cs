@@ -152,10 +152,10 @@ public class Vocabulary : MonoBehaviour
 
         GetComponent<StudyManager>().Progress(study.totalCount, study.nowCount);
         Step2_word1.text = study.text2[study.nowCount];
-        _quiz1 = study.text1[study.nowCount].ToString();
+        _quiz1 = study.text1[study.nowCount];
 
         // Choices are stored as one string with "|" between them.
-        string[] quiz2 = study.text3[study.nowCount].ToString().Split('|');
+        string[] quiz2 = study.text3[study.nowCount].Split('|');
         _count = 1;
         userAnswer = string.Empty;
 
@@ -163,9 +163,9 @@ public class Vocabulary : MonoBehaviour
         {
             GameObject add_word;
             add_word = Instantiate(Resources.Load("Prefab/wordcloud")) as GameObject;
-            add_word.transform.FindChild("Text").GetComponent<Text>().text = _quiz1[i] + "".ToString() != "_" ? _quiz1[i] + "".ToString() : "_";
+            add_word.transform.FindChild("Text").GetComponent<Text>().text = _quiz1[i].ToString();
 
-            if (_quiz1[i] + "".ToString() == "_")
+            if (_quiz1[i] == '_')
             {
                 add_word.transform.FindChild("Text").GetComponent<Text>().color = new Color(255, 255, 0);
             }
@@ -253,7 +253,7 @@ public class Vocabulary : MonoBehaviour
                 }
             }
 
-            check.transform.SetParent(GameObject.Find("Canvas").transform.FindChild("Step2").transform);
+            check.transform.SetParent(GameObject.Find("Canvas").transform.FindChild("Step2"));
             check.transform.localScale = new Vector3(1f, 1f, 0f);
         }
         else
@@ -272,7 +272,7 @@ public class Vocabulary : MonoBehaviour
 
         Destroy(check);
 
-        Transform[] answerDes = Step2_panel1.gameObject.GetComponentsInChildren<Transform>();
+        Transform[] answerDes = Step2_panel1.GetComponentsInChildren<Transform>();
 
         foreach (Transform child in answerDes)
         {
@@ -288,9 +288,9 @@ public class Vocabulary : MonoBehaviour
         {
             GameObject add_word;
             add_word = Instantiate(Resources.Load("Prefab/wordcloud")) as GameObject;
-            add_word.transform.FindChild("Text").GetComponent<Text>().text = _quiz1[i] + "".ToString() != "_" ? _quiz1[i] + "".ToString() : "_";
+            add_word.transform.FindChild("Text").GetComponent<Text>().text = _quiz1[i].ToString();
 
-            if (_quiz1[i] + "".ToString() == "_")
+            if (_quiz1[i] == '_')
             {
                 add_word.transform.FindChild("Text").GetComponent<Text>().color = new Color(255, 255, 0);
             }
@@ -316,8 +316,8 @@ public class Vocabulary : MonoBehaviour
 
                 case "Step2":
                     Destroy(check);
-                    Transform[] answerDes1 = Step2_panel1.gameObject.GetComponentsInChildren<Transform>();
-                    Transform[] word2 = Step2_panel2.gameObject.GetComponentsInChildren<Transform>();
+                    Transform[] answerDes1 = Step2_panel1.GetComponentsInChildren<Transform>();
+                    Transform[] word2 = Step2_panel2.GetComponentsInChildren<Transform>();
 
                     foreach (Transform child in answerDes1)
                     {

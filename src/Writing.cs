@@ -76,7 +76,7 @@ public class Writing : MonoBehaviour
             GameObject C_insert;
             C_insert = Instantiate(Resources.Load("Prefab/QuizBtn")) as GameObject;
             C_insert.transform.FindChild("Text").GetComponent<Text>().text = quiz[i];
-            C_insert.gameObject.tag = "QuizBtn";
+            C_insert.tag = "QuizBtn";
             C_insert.transform.SetParent(Step1_panel1.transform);
         }
     }
@@ -129,7 +129,7 @@ public class Writing : MonoBehaviour
                 }
             }
 
-            check.transform.SetParent(GameObject.Find("Canvas").transform.FindChild("Step1").transform);
+            check.transform.SetParent(GameObject.Find("Canvas").transform.FindChild("Step1"));
             check.transform.localScale = new Vector3(1f, 1f, 0f);
         }
         else
@@ -160,7 +160,7 @@ public class Writing : MonoBehaviour
             button.transform.SetParent(Step1_panel1.transform);
             button.transform.localPosition = new Vector3((i * -400f) + 400, 50f);
             button.transform.FindChild("Text").GetComponent<Text>().text = quiz[i];
-            button.gameObject.tag = "QuizBtn";
+            button.tag = "QuizBtn";
         }
     }
 
@@ -237,7 +237,7 @@ public class Writing : MonoBehaviour
             }
         }
 
-        check.transform.SetParent(GameObject.Find("Canvas").transform.FindChild("Step2").transform);
+        check.transform.SetParent(GameObject.Find("Canvas").transform.FindChild("Step2"));
         check.transform.localScale = new Vector3(1f, 1f, 0f);
     }
 
