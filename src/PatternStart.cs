@@ -34,13 +34,12 @@ public class PatternStart : MonoBehaviour
 
     IEnumerator getStudy()
     {
-        WWW www = new WWW(null);
         bool _check = false;
         Debug.Log("로딩시작");
         WWWForm form = new WWWForm();
         form.AddField("ReStudy", "1");
         form.AddField("StudyResultID", Common.reviewInfo);
-        www = new WWW("http://www.studyserver.example/app/get_content.php", form);
+        WWW www = new WWW("http://www.studyserver.example/app/get_content.php", form);
 
         yield return www;
         Debug.Log("로딩끝");

@@ -467,9 +467,7 @@ public class StudyManager : MonoBehaviour
 
     public string soundUrl(string url)
     {
-        url = ".ogg";
-
-        return url;
+        return ".ogg";
     }
 
     void ScoreReview(string score)     //스코어 팝업생성과 스코어 계산식

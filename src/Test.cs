@@ -164,7 +164,7 @@ public class Test : MonoBehaviour
             transform.GetComponent<AudioSource>().Play();           //사운드 플레이
 
             check = Instantiate(Resources.Load("Prefab/Correct1")) as GameObject;
-            score += "1" + "|";
+            score += "1|";
         }
         else
         {
@@ -172,7 +172,7 @@ public class Test : MonoBehaviour
             transform.GetComponent<AudioSource>().Play();
 
             check = Instantiate(Resources.Load("Prefab/Incorrect1")) as GameObject;
-            score += "0" + "|";
+            score += "0|";
         }
 
         check.transform.SetParent(GameObject.Find("Canvas").transform.FindChild("Step1"));
